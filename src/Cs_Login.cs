@@ -1,0 +1,52 @@
+using GooglePlayGames;
+using GooglePlayGames.BasicApi;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+
+public class Cs_Login : MonoBehaviour 
+{
+    /// <summary>
+    /// The client must be initialized and activated before sign-in is attempted.
+    /// </summary>
+    public void LoginGPGS()
+    {
+        PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder()
+            .EnableSavedGames()
+            .Build();
+
+        PlayGamesPlatform.InitializeInstance(config);
+        PlayGamesPlatform.DebugLogEnabled = true;
+        PlayGamesPlatform.Activate();
+
+        SignIn();
+    }
+
+    public void SignIn()
+    {
+        if (!Social.localUser.authenticated)
+            Social.localUser.Authenticate((bool success) => { });
+    }
+
+    void Awake()
+    {
+        LoginGPGS();
+    }
+    
+    /// <summary>
+    /// When not signed in, the callback shows the UI on success. The call after the block also runs
+    /// without waiting for that result.
+    /// </summary>
+    public void BtnAchievement()
+    {
+        if (!Social.localUser.authenticated)
+        {
+            Social.localUser.Authenticate((bool success) =>
+            {
+                if (success) { Social.ShowAchievementsUI(); }
+            });
+
+        }
+
+        Social.ShowAchievementsUI();
+    }
+}
