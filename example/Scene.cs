@@ -154,6 +154,7 @@ public static class Scene
         named["pfTop"] = top;
         named["pfAuto"] = Sprite("Auto", prefabs);
         named["pfGolden"] = Sprite("Golden", prefabs);
+        ((GameObject)named["pfGolden"]).AddComponent<Cs_Golden>();
 
         GameObject inventory = Make("Inventory");
         Cs_Inventory inven = inventory.AddComponent<Cs_Inventory>();

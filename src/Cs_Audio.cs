@@ -54,9 +54,11 @@ public class Cs_Audio : MonoBehaviour
         switch (Random.Range(0, 2))
         {
             case 0:
+                AudioSource.PlayOneShot(acDrag0);
                 break;
 
             case 1:
+                AudioSource.PlayOneShot(acDrag1);
                 break;
         }
     }

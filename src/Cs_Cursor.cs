@@ -94,6 +94,7 @@ public class Cs_Cursor : MonoBehaviour
                                 tdHand = goSlot0.GetComponent<Cs_TopSlot>().tdSlot;
                                 // 2.오브젝트를 수거하고 커서에 붙임
                                 goSlot0.GetComponent<Cs_TopSlot>().PickUp();
+                                Cs_Audio.instance.AudioDrag();
                                 // 이전 좌표 담기 (Flase 샷 방지)
                                 v3PrevPos = Input.mousePosition;
                                 // blGrab gates both the follow step and the release handling

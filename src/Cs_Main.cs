@@ -364,8 +364,25 @@ public class Cs_Main : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// A merge made a level above the newest top: it is saved as "nt" and rewarded as a level-up is.
+    /// </summary>
     public void New(int lv)
     {
+        Cs_Audio.instance.AudioPopup();
+
+        inNewTop = lv;
+        PlayerPrefs.SetInt("nt", inNewTop);
+        uiNewTop.spriteName = "top_" + lv;
+
+        lbNewGold.text = Gold((int)(Mathf.Pow(lv, 5) * 3));
+        GoldGain((int)(Mathf.Pow(lv, 5) * 3f), 0);
+
+        goPnNew.SetActive(true);
+        blPopup = true;
+
+        FirebaseAnalytics.LogEvent("pop_newtop");
+        Cs_Achievement.instance.Achiv1(inNewTop);
     }
 
     /// <summary>
@@ -425,6 +442,7 @@ public class Cs_Main : MonoBehaviour
             {
                 inFieldMax++;
                 uiLvupLimit.gameObject.SetActive(true);
+                lbField.text = inFieldNow + "/" + inFieldMax;
                 PlayerPrefs.SetInt("fd", inFieldMax);
             }
 
