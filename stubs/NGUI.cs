@@ -109,21 +109,27 @@ public abstract class UITweener : MonoBehaviour
     }
 
     /// <summary>
-    /// Adds or reuses the tweener on go and runs it from the current value; duration 0 sets it at once.
+    /// The tweener on go, added when it has none.
     /// </summary>
-    protected static T Begin<T>(GameObject go, float duration) where T : UITweener, new()
+    protected static T Get<T>(GameObject go) where T : UITweener, new()
     {
-        T tween = go.GetComponent<T>() ?? go.AddComponent<T>();
-        tween.From();
-        tween.duration = duration;
-        tween.factor = 0;
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    /// <summary>
+    /// Runs from the current value to the end; duration 0 sets it at once.
+    /// </summary>
+    protected void Run(float duration)
+    {
+        From();
+        this.duration = duration;
+        factor = 0;
         if (duration <= 0)
         {
-            tween.Apply(1);
-            tween.enabled = false;
+            Apply(1);
+            enabled = false;
         }
-        else tween.enabled = true;
-        return tween;
+        else enabled = true;
     }
 }
 
@@ -142,9 +148,10 @@ public class TweenPosition : UITweener
 
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
     {
-        TweenPosition tween = go.GetComponent<TweenPosition>() ?? go.AddComponent<TweenPosition>();
+        TweenPosition tween = Get<TweenPosition>(go);
         tween.to = pos;
-        return Begin<TweenPosition>(go, duration);
+        tween.Run(duration);
+        return tween;
     }
 }
 
@@ -163,8 +170,9 @@ public class TweenFill : UITweener
 
     public static TweenFill Begin(GameObject go, float duration, float fill)
     {
-        TweenFill tween = go.GetComponent<TweenFill>() ?? go.AddComponent<TweenFill>();
+        TweenFill tween = Get<TweenFill>(go);
         tween.to = fill;
-        return Begin<TweenFill>(go, duration);
+        tween.Run(duration);
+        return tween;
     }
 }
