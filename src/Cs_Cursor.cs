@@ -95,8 +95,9 @@ public class Cs_Cursor : MonoBehaviour
                                 // 2.오브젝트를 수거하고 커서에 붙임
                                 goSlot0.GetComponent<Cs_TopSlot>().PickUp();
                                 Cs_Audio.instance.AudioDrag();
-                                // 이전 좌표 담기 (Flase 샷 방지)
-                                v3PrevPos = Input.mousePosition;
+                                // 이전 좌표 담기 (Flase 샷 방지): the whole history starts at the grab
+                                // point, in the viewport coordinates it holds, so the shift below keeps it.
+                                v3PrevPos = v2f = v1f = v3Pos = new Vector3(Mathf.Clamp01(Input.mousePosition.x / Screen.width), Mathf.Clamp01(Input.mousePosition.y / Screen.height), 0);
                                 // blGrab gates both the follow step and the release handling
                                 // below.
                                 blGrab = true;

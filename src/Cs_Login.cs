@@ -33,8 +33,7 @@ public class Cs_Login : MonoBehaviour
     }
     
     /// <summary>
-    /// When not signed in, the callback shows the UI on success. The call after the block also runs
-    /// without waiting for that result.
+    /// When not signed in, the callback shows the UI on success; otherwise it is shown at once.
     /// </summary>
     public void BtnAchievement()
     {
@@ -46,7 +45,7 @@ public class Cs_Login : MonoBehaviour
             });
 
         }
-
-        Social.ShowAchievementsUI();
+        else
+            Social.ShowAchievementsUI();
     }
 }

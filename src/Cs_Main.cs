@@ -230,14 +230,15 @@ public class Cs_Main : MonoBehaviour
 
     void Update()
     {
-        // Escape is the Android back key. With a popup open it closes every panel, otherwise it
-        // opens the quit panel.
+        // Escape is the Android back key. With a popup open it closes every panel, the chance panel
+        // through BtnPanel_Close so a pending merge is settled, otherwise it opens the quit panel.
         if (Application.platform == RuntimePlatform.Android)
         {
             if (Input.GetKeyDown(KeyCode.Escape))
             {
                 if (blPopup)
                 {
+                    BtnPanel_Close(goPnChance);
                     goPnLvUp.SetActive(false);
                     goPnLvUpGrid.SetActive(false);
                     goPnNew.SetActive(false);
@@ -315,7 +316,7 @@ public class Cs_Main : MonoBehaviour
         }
         else
         {
-            return string.Format("{0:#,###}", gold);
+            return string.Format("{0:#,##0}", gold);
         }
     }
 

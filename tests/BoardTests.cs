@@ -75,6 +75,11 @@ public class BoardTests
         Random.InitState(11);
         Play.Do("drag inven0 inven1", "tap Btn_CloseChance");
         Assert.Equal("top_3", Play.Slot(1));
+
+        Play.Start(save);
+        Random.InitState(11);
+        Play.Do("drag inven0 inven1", "back");
+        Assert.Equal("top_3", Play.Slot(1));
     }
 
     [Fact]
