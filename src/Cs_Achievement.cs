@@ -62,7 +62,7 @@ public class Cs_Achievement : MonoBehaviour
         goPnAchievement.SetActive(true);
         Cs_Main.instance.blPopup = true;
 
-        float fBuy, fBld, fGet;
+        float fBuy, fGift, fGolden;
         // Progress inside the current tier is the count minus the previous target. For example, by
         // 35 with aby 40 gives 35 - 20 = 15, a fill of 15 / 20 = 0.75. A zero count uses 0.001, so
         // the bar is nearly empty but not 0.
@@ -76,20 +76,20 @@ public class Cs_Achievement : MonoBehaviour
         }
         if (PlayerPrefs.GetInt("ot", 0) == 0)
         {
-            fBld = 0.001f;
+            fGift = 0.001f;
         }
         else
         {
-            fBld = PlayerPrefs.GetInt("ot", 0) - (PlayerPrefs.GetInt("aot", 20) - 20);
+            fGift = PlayerPrefs.GetInt("ot", 0) - (PlayerPrefs.GetInt("aot", 20) - 20);
         }
 
         if (PlayerPrefs.GetInt("gdt", 0) == 0)
         {
-            fGet = 0.001f;
+            fGolden = 0.001f;
         }
         else
         {
-            fGet = PlayerPrefs.GetInt("gdt", 0) - (PlayerPrefs.GetInt("agdt", 10) - 10);
+            fGolden = PlayerPrefs.GetInt("gdt", 0) - (PlayerPrefs.GetInt("agdt", 10) - 10);
         }
 
         goBtnAchiv0.GetComponent<UIButton>().isEnabled = false;
@@ -115,8 +115,8 @@ public class Cs_Achievement : MonoBehaviour
         uiAchiv1.fillAmount = PlayerPrefs.GetInt("nt", 1) + 1 - PlayerPrefs.GetInt("ant", 1);
         // The divisor always equals the step (20, 20 or 10), whatever the current target is.
         uiAchiv2.fillAmount = fBuy / (PlayerPrefs.GetInt("aby", 20) - (PlayerPrefs.GetInt("aby", 20) - 20));
-        uiAchiv3.fillAmount = fBld / (PlayerPrefs.GetInt("aot", 20) - (PlayerPrefs.GetInt("aot", 20) - 20));
-        uiAchiv4.fillAmount = fGet / (PlayerPrefs.GetInt("agdt", 10) - (PlayerPrefs.GetInt("agdt", 10) - 10));
+        uiAchiv3.fillAmount = fGift / (PlayerPrefs.GetInt("aot", 20) - (PlayerPrefs.GetInt("aot", 20) - 20));
+        uiAchiv4.fillAmount = fGolden / (PlayerPrefs.GetInt("agdt", 10) - (PlayerPrefs.GetInt("agdt", 10) - 10));
         // A fill of 1 or more is the only condition for enabling a claim.
         if (uiAchiv0.fillAmount >= 1)
             goBtnAchiv0.GetComponent<UIButton>().isEnabled = true;
