@@ -109,17 +109,17 @@ public class Cs_Auto : MonoBehaviour
             if (Cs_Main.instance.inFieldNow < Cs_Main.instance.inFieldMax)
             {
                 GameObject goSlot = null;
-                int inTip = 0;
+                int inMaxLv = 0;
                 for (int i = 0; i < 15; i++)
                 { 
                     // This picks the free, unlocked slot with the highest stored value among the
                     // 15. The strict > keeps the lowest index on ties and never picks a value of 0
                     // or less.
-                    if(PlayerPrefs.GetInt("inven" + i) > inTip&&
+                    if(PlayerPrefs.GetInt("inven" + i) > inMaxLv&&
                         !GameObject.Find("inven" + i).GetComponent<Cs_TopSlot>().blRunning &&
                         !GameObject.Find("inven" + i).GetComponent<Cs_TopSlot>().blLock)
                     {
-                        inTip = PlayerPrefs.GetInt("inven" + i);
+                        inMaxLv = PlayerPrefs.GetInt("inven" + i);
                         goSlot = GameObject.Find("inven" + i);
                     }
                 }
