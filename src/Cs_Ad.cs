@@ -75,14 +75,8 @@ public class Cs_Ad : MonoBehaviour
     // 배너 청구
     public void RequestBannerAd()
     {
-        string id = string.Empty;
-
-            id = stId_And_Ban;
-        
-
-
-            // Create a 320x50 banner at the top of the screen.
-        bannerView = new BannerView(id, AdSize.Banner, AdPosition.Top);
+        // Create a 320x50 banner at the top of the screen.
+        bannerView = new BannerView(stId_And_Ban, AdSize.Banner, AdPosition.Top);
 
         AdRequest request = new AdRequest
                .Builder()
@@ -103,14 +97,11 @@ public class Cs_Ad : MonoBehaviour
     public void RequestRewardviewAd()
     {
 
-        string id = string.Empty;
-        id = stId_And_Rwd;
-
         AdRequest request = new AdRequest
             .Builder()
             .Build();
        
-        Rewardview.LoadAd(request, id);
+        Rewardview.LoadAd(request, stId_And_Rwd);
         
     }
 

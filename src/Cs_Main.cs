@@ -496,7 +496,7 @@ public class Cs_Main : MonoBehaviour
             lbExp.text = "0 / 0";
         }
 
-        TweenFill.Begin(goExp, 0.1f, (float)inExpNow / (float)inExpMax);
+        TweenFill.Begin(goExp, 0.1f, (float)inExpNow / inExpMax);
         PlayerPrefs.SetInt("xp", inExpNow);
         PlayerPrefs.Save();
     }
@@ -524,7 +524,7 @@ public class Cs_Main : MonoBehaviour
             if(inAutoLv == 5)
             {
                 lbAutoExp.text  = "0/0";
-                uiAuto.GetComponent<UISprite>().fillAmount = 1;
+                uiAuto.fillAmount = 1;
 
                 lbAutoNextLv.text   = "Lv " + inAutoLv;
                 lbAutoNextTime.text = (inAutoLv * 2) + " Mins";
@@ -533,7 +533,7 @@ public class Cs_Main : MonoBehaviour
             else
             {
                 lbAutoExp.text  = inAutoExp + " / " + (inAutoLv * 10);
-                uiAuto.GetComponent<UISprite>().fillAmount = (float)inAutoExp / (float)(inAutoLv * 10);
+                uiAuto.fillAmount = (float)inAutoExp / (inAutoLv * 10);
 
                 lbAutoNextLv.text = "Lv " + (inAutoLv + 1);
                 lbAutoNextTime.text = ((inAutoLv + 1) * 2) + " Mins";
